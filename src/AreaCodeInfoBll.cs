@@ -87,7 +87,7 @@ namespace CalroVio.Bll
                         return null;
                     }
                 }
-                catch (System.Exception exc)
+                catch (System.Exception)
                 {
                     return null;
                 }

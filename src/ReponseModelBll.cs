@@ -24,7 +24,7 @@ namespace CalroVio.Bll
                     result = JsonConvert.DeserializeObject<ReponseModel>(json);
 
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
 
                 }
@@ -43,7 +43,7 @@ namespace CalroVio.Bll
                     result = JsonConvert.DeserializeObject<ReponseModel2>(json);
 
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
 
                 }
