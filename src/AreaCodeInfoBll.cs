@@ -29,15 +29,14 @@ namespace CalroVio.Bll
         {
            
             var areainfo = new distinguish_area_new();
-            int d = 0;
             areainfo.machine_identi = machineCode;
 
             #region 从cookie中读取相关信息
             areainfo.area_code = Request.GetCookie("entity.area_code");
             areainfo.area_name = Request.GetCookie("entity.area_name");
-            // If the cookie is missing or not an integer, TryParse leaves d at 0, so the state
-            // comes out as 0 either way.
-            areainfo.device_state = int.TryParse(Request.GetCookie("entity.device_state"), out d) ? d : d;
+            // If the cookie is missing or not an integer, TryParse sets d to 0.
+            int.TryParse(Request.GetCookie("entity.device_state"), out int d);
+            areainfo.device_state = d;
             areainfo.device_color = Request.GetCookie("entity.device_color");
             areainfo.common_activex_versions = Request.GetCookie("entity.common_activex_versions");
             #endregion
@@ -57,10 +56,9 @@ namespace CalroVio.Bll
                         ApiUrlAddress.Replace("203.0.113.10", "10.221.19.6") +
                         "/AutoAffairs/GetTerminalInitInfo", data, "application/json;charset=UTF-8");
 
-                    var result = new ReponseModel();
                     if (!string.IsNullOrWhiteSpace(json))
                     {
-                        result = JsonConvert.DeserializeObject<ReponseModel>(json);
+                        var result = JsonConvert.DeserializeObject<ReponseModel>(json);
                         if (result != null && result.State == ReponseModel.SUCCESS_STATE)
                         {
                             // The payload in Obj is turned back into text and parsed a second time
