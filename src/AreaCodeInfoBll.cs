@@ -25,7 +25,7 @@ namespace CalroVio.Bll
         /// <summary>
         /// 连接远程接口，查询服务器缓存中的区域信息
         /// </summary>
-        public Model.distinguish_area_new GetTerminalInitInfo()
+        public distinguish_area_new GetTerminalInitInfo()
         {
            
             var areainfo = new distinguish_area_new();
